@@ -11,7 +11,6 @@ using MetisXna.Services;
 using Metis.Scripting.Libraries;
 using Metis.Scripting.Services;
 using Metis.System.Monads;
-using Metis.System.ExtensionMethods;
 
 namespace GuiTest
 {

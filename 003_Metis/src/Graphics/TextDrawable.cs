@@ -3,6 +3,7 @@ using Metis.System.Framework;
 using Metis.Game;
 using Metis.Utilities.Misc;
 using Metis.Graphics;
+using Metis.System.Monads;
 
 namespace Metis.Graphics
 {

@@ -1,7 +1,7 @@
 namespace Metis.CompiledScripts
 {
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
     using Metis;
     using Metis.Framework;
     using Metis.Graphics;
@@ -10,11 +10,7 @@ namespace Metis.CompiledScripts
     using Metis.Scripting.Libraries;
     using Metis.Scripting.Services;
     using Metis.Services;
-    using Metis.Scripting.Core;
-    using Metis.Scripting.Core.v1_0;
-    using Metis.Scripting.Core.v1_1;
     using Metis.Tasking;
-    using Metis.Tasking.Core;
     
     public class vestibule_script : Script
     {

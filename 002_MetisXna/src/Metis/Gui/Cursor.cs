@@ -1,8 +1,6 @@
 using Metis.Framework;
-using Metis.System.Collections.Generic;
 using Metis.System.Framework;
 using Metis.Services;
-using Metis.Gui.InputHandlers;
 using Metis.Tween;
 using Metis.Graphics;
 

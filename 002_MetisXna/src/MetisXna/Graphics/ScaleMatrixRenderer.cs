@@ -9,6 +9,7 @@ using Vector2 = Microsoft.Xna.Framework.Vector2;
 using Matrix = Microsoft.Xna.Framework.Matrix;
 using MGRectangle = Microsoft.Xna.Framework.Rectangle;
 using Color = Microsoft.Xna.Framework.Color;
+using IUpdateable = Metis.Game.IUpdateable;
 
 
 namespace MetisXna.Graphics

@@ -4,7 +4,6 @@ using Metis.Services;
 using Metis.System.Framework;
 using Metis.System.Monads;
 using Metis.Utilities.Misc;
-using Metis.Utilities.Misc.Common;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Color = Metis.System.Framework.Color;

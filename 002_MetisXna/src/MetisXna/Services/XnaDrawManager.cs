@@ -71,6 +71,7 @@ namespace MetisXna.Services
     public void StopDrawing()
     {
       _mainBatch.End();
+      _batches.Where(batch => batch.State == BatchState.Started).ToList().ForEach(batch => batch.End());
     }
 
     #endregion

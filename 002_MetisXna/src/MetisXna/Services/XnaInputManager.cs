@@ -31,6 +31,8 @@ namespace MetisXna.Services
 		private readonly float _inputDelayInSeconds;
 		private double _timeOfLastInputEvent;
 
+		MouseState _mouse;
+
 		GestureSample _gesture;
 		GestureSample _oldGesture;
 		bool _newGesture;
@@ -147,6 +149,7 @@ namespace MetisXna.Services
 				return;
 			UpdateKeyboard (time);
 			UpdateGamepad (time);
+			UpdateMouse (time);
 			UpdateCursor();
 			UpdateTouch();
 			CheckTouchTap (time);
@@ -212,14 +215,41 @@ namespace MetisXna.Services
 			_keyDownEvents.ForEachKey((key) => {
 				if(Keyboard.GetState().IsKeyDown(key)) {
 					lock(_keyDownEvents) {
-						foreach(var @event in _keyDownEvents[key])
-						{
-							@event();
-						}
+						_keyDownEvents[key].ForEach(@event => @event());
 					}
 					_timeOfLastInputEvent = time;
 				}
 			});
+		}
+
+		private void UpdateMouse(double time)
+		{
+			MouseState mouse = Mouse.GetState();
+			if(mouse.X != _mouse.X || mouse.Y != _mouse.Y) {
+				Vector2 position = _transformer.Value.TransformActualToVirtual(new Vector2(mouse.X, mouse.Y));
+				SetCursorPosition((int)position.X, (int)position.Y);
+			}
+			_mouse = mouse;
+			_cursorButtonDownEvents.ForEachKey((button) => {
+				if(IsButtonDown(mouse, button)) {
+					lock(_cursorButtonDownEvents) {
+						NotifyPositionEvents(_cursorButtonDownEvents[button], _cursorPosition.X, _cursorPosition.Y);
+					}
+					_timeOfLastInputEvent = time;
+				}
+			});
+		}
+
+		private static bool IsButtonDown(MouseState mouse, MouseButtons button)
+		{
+			switch(button) {
+				case MouseButtons.Left:
+					return mouse.LeftButton == ButtonState.Pressed;
+				case MouseButtons.Right:
+					return mouse.RightButton == ButtonState.Pressed;
+				default:
+					return mouse.MiddleButton == ButtonState.Pressed;
+			}
 		}
 
 		private void UpdateCursor()

@@ -1,0 +1,6 @@
+namespace Metis.Framework
+{
+    public interface IService
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Metis.Game
+{
+    public interface IUpdateable
+    {
+        void Update();
+    }
+}

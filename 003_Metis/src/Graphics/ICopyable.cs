@@ -1,0 +1,7 @@
+namespace Metis.Graphics
+{
+    public interface ICopyable
+    {
+        object Copy();
+    }
+}

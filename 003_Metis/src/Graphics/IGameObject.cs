@@ -1,0 +1,7 @@
+namespace Metis.Graphics
+{
+    public interface IGameObject
+    {
+        void Destroy();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Metis.Graphics
+{
+    public interface IShader
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Metis.Gui;
+
+namespace Metis.Graphics
+{
+    public interface IWindowBackground
+    {
+        IWindow CreateWindow(ITransformable contents);
+    }
+}

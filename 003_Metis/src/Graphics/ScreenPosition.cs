@@ -1,0 +1,9 @@
+namespace Metis.Graphics
+{
+    public enum ScreenPosition
+    {
+        l,
+        c,
+        r
+    }
+}

@@ -1,0 +1,6 @@
+namespace Metis.Gui
+{
+    public interface IWindow : IImageDecorator
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Metis.Scripting
+{
+    public abstract class Script
+    {
+        protected ScriptCommands _commands;
+
+        protected Script(ScriptCommands commands)
+        {
+            _commands = commands;
+        }
+
+        public abstract void Execute();
+    }
+}

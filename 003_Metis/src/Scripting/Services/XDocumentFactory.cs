@@ -1,0 +1,6 @@
+namespace Metis.Scripting.Services
+{
+    public class XDocumentFactory : IXDocumentFactory
+    {
+    }
+}

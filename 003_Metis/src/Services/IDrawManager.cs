@@ -1,0 +1,8 @@
+namespace Metis.Services
+{
+    public interface IDrawManager
+    {
+        int VirtualWidth { get; }
+        int VirtualHeight { get; }
+    }
+}

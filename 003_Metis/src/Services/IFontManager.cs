@@ -1,0 +1,9 @@
+using Metis.Graphics;
+
+namespace Metis.Services
+{
+    public interface IFontManager
+    {
+        ITextRenderer DialogFont { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Metis.Services
+{
+    public interface ITimeManager
+    {
+        float GetCurrentTime();
+        float GetTimeSinceLastFrame();
+    }
+}

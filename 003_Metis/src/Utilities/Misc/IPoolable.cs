@@ -1,0 +1,7 @@
+namespace Metis.Utilities.Misc
+{
+    public interface IPoolable
+    {
+        void Return();
+    }
+}
