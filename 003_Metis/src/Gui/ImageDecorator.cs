@@ -161,6 +161,7 @@ namespace Metis.Gui
             Visible = false;
             _layer = Maybe<ILayer>.Empty;
             _contents.Destroy();
+            _contents = null;
             ResetAndReturn();
             _destroyed = true;
         }
