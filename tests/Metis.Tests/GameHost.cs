@@ -2,6 +2,8 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Threading;
+using Metis.Gui;
+using Metis.Utilities.Misc;
 using Microsoft.Xna.Framework;
 
 namespace Metis.Tests
@@ -35,9 +37,9 @@ namespace Metis.Tests
             var host = new GameHost();
             _games.Add(() => {
                 try {
-                    using (host.Game = create(host)) {
-                        host.Game.Run();
-                    }
+                    // Run returns once the game exits; a disposed game leaves MonoGame unable to start the next one.
+                    host.Game = create(host);
+                    host.Game.Run();
                 }
                 catch (Exception e) {
                     host._error = e;
@@ -108,8 +110,7 @@ namespace Metis.Tests
         /// <summary>Moves the pointer to a point of the window, which also gives the window the keyboard: no window manager runs.</summary>
         public void MoveMouse(int x, int y)
         {
-            var window = OnGameThread(() => Game.Window.Position);
-            Xdotool("mousemove " + (window.X + x) + " " + (window.Y + y));
+            OnGameThread(() => Microsoft.Xna.Framework.Input.Mouse.SetPosition(x, y));
             Thread.Sleep(100);
         }
 
@@ -146,8 +147,16 @@ namespace Metis.Tests
         public void Dispose()
         {
             if (!_ended.IsSet) {
-                _frameActions.Enqueue(() => Game.Exit());
+                _frameActions.Enqueue(() => {
+                    // The window stays after the game: out of the way of the next game's pointer and keys.
+                    Game.Window.Position = new Point(-2000, -2000);
+                    Game.Exit();
+                });
                 _ended.Wait(TimeSpan.FromSeconds(30));
+            }
+            // A pooled Button listens to the input of the game that first used it: hand none of this game's to the next.
+            for (int i = 0; i < 16; i++) {
+                Pool<Button>.Get();
             }
             ThrowIfFailed();
         }

@@ -16,11 +16,16 @@ namespace Metis.Tests
         public readonly List<string> Options = new List<string>();
         public int Marked = -1;
 
+        public static BaseLayer TopLayer()
+        {
+            var layers = MetisServices.Get<LayerManager>();
+            return (BaseLayer)layers[layers.Count - 1];
+        }
+
         public static Screen Read()
         {
             var screen = new Screen();
-            var layers = MetisServices.Get<LayerManager>();
-            ((BaseLayer)layers[layers.Count - 1]).ForEach(drawable => {
+            TopLayer().ForEach(drawable => {
                 var window = drawable as Window;
                 if (window != null && window.Visible) {
                     var text = (TextDrawable)window.Contents;
