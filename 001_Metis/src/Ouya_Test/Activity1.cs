@@ -1,12 +1,7 @@
 using Android.App;
 using Android.Content.PM;
-using Android.Content.Res;
-using Android.Graphics;
-using Android.Media;
 using Android.OS;
 using Android.Runtime;
-using Android.Views;
-using Android.Widget;
 using Microsoft.Xna.Framework;
 
 namespace Ouya_Test
