@@ -12,8 +12,15 @@ using Xunit;
 namespace Metis.Tests
 {
     /// <summary>The rules that the script's calls rest on, called from a thread of the test's as a script calls them.</summary>
-    public class ScriptLibraryTests
+    public class ScriptLibraryTests : IClassFixture<EngineGameFixture>
     {
+        private readonly GameHost _host;
+
+        public ScriptLibraryTests(EngineGameFixture game)
+        {
+            _host = game.Host;
+        }
+
         private static readonly TimeSpan PATIENCE = TimeSpan.FromSeconds(10);
 
         private static GuiLibrary Gui(GameHost host)
@@ -31,7 +38,8 @@ namespace Metis.Tests
         [Fact]
         public void ShowTextWrapsTheLineToTheBoxThenTheFirstConfirmShowsItWholeAndTheSecondClosesIt()
         {
-            using (var host = GameHost.Start(h => new EngineGame(h))) {
+            var host = _host;
+            {
                 var gui = Gui(host);
                 var line = string.Join(" ", Enumerable.Repeat("The train hurtles ever onward down the tracks.", 5));
                 var shown = Task.Run(() => gui.ShowText(line));
@@ -57,7 +65,8 @@ namespace Metis.Tests
         [Fact]
         public void ShowMenuMarksTheFirstOptionMovesTheMarkWithUpAndDownAndConfirmPicksTheMarkedOneCountingFromOne()
         {
-            using (var host = GameHost.Start(h => new EngineGame(h))) {
+            var host = _host;
+            {
                 var gui = Gui(host);
                 var menu = Task.Run(() => gui.ShowMenu("Go to my compartment", "Go to the next car", "Look out the window"));
                 Assert.True(host.WaitFor(() => Screen.Read().Marked == 0));
@@ -79,7 +88,8 @@ namespace Metis.Tests
         [Fact]
         public void ShowMenuPicksTheOptionClicked()
         {
-            using (var host = GameHost.Start(h => new EngineGame(h))) {
+            var host = _host;
+            {
                 var gui = Gui(host);
                 var menu = Task.Run(() => gui.ShowMenu("Talk to the man", "Go to the previous car", "Go to the door"));
                 Assert.True(host.WaitFor(() => Screen.Read().Marked == 0));
@@ -97,7 +107,8 @@ namespace Metis.Tests
         [Fact]
         public void FadeToReturnsWhenTheImageStandsAtItsAlphaAndFadeToAsyncAtOnce()
         {
-            using (var host = GameHost.Start(h => new EngineGame(h))) {
+            var host = _host;
+            {
                 var images = new ImageLibrary();
                 var image = images.CreateTransparentImage("char/conductor");
                 Assert.Equal(0, image.Alpha);
@@ -123,7 +134,8 @@ namespace Metis.Tests
         [Fact]
         public void WaitReturnsAfterItsSecondsOfGameTime()
         {
-            using (var host = GameHost.Start(h => new EngineGame(h))) {
+            var host = _host;
+            {
                 var start = GameTime(host);
                 Concurrency.Wait(0.5f);
                 Assert.InRange(GameTime(host) - start, 0.5f, 5);

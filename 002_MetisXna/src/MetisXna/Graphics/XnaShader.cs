@@ -27,7 +27,7 @@ namespace MetisXna.Graphics
 
     public static implicit operator Effect(XnaShader shader)
     {
-      return shader._underlyingEffect;
+      return shader == null ? null : shader._underlyingEffect;
     }
 
     #endregion
