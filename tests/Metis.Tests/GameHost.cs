@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using Metis.Gui;
@@ -15,6 +16,8 @@ namespace Metis.Tests
     internal sealed class GameHost : IDisposable
     {
         private static readonly BlockingCollection<Action> _games = new BlockingCollection<Action>();
+        // Every game stays referenced: a finalized window or GL context breaks the games after it.
+        private static readonly List<Microsoft.Xna.Framework.Game> _started = new List<Microsoft.Xna.Framework.Game>();
 
         private readonly ConcurrentQueue<Action> _frameActions = new ConcurrentQueue<Action>();
         private readonly ManualResetEventSlim _running = new ManualResetEventSlim();
@@ -39,6 +42,7 @@ namespace Metis.Tests
                 try {
                     // Run returns once the game exits; a disposed game leaves MonoGame unable to start the next one.
                     host.Game = create(host);
+                    _started.Add(host.Game);
                     host.Game.Run();
                 }
                 catch (Exception e) {

@@ -46,37 +46,35 @@ namespace Metis.Tests
         public void HorizontalLayoutPlacesItsComponentsInARowOfCellsAlignedStretchedAndCopied()
         {
             var host = _host;
-            {
-                var gui = MetisServices.Get<GuiManager>();
-                var layout = gui.CreateHorizontalLayout(Alignment.Center, false);
-                var box = Image("GUI/textbox");
-                var conductor = Image("char/conductor");
-                layout.Add(box);
-                layout.Add(conductor);
-                layout.SetCellWidth(0, 100);
-                layout.SetPosition(10, 20);
-                ((Layout)layout).Pack();
+            var gui = MetisServices.Get<GuiManager>();
+            var layout = gui.CreateHorizontalLayout(Alignment.Center, false);
+            var box = Image("GUI/textbox");
+            var conductor = Image("char/conductor");
+            layout.Add(box);
+            layout.Add(conductor);
+            layout.SetCellWidth(0, 100);
+            layout.SetPosition(10, 20);
+            ((Layout)layout).Pack();
 
-                Assert.Equal(new MVector2(56, 20), box.Position);
-                Assert.Equal(new MVector2(110, 20), conductor.Position);
-                Assert.Equal(340, layout.Width);
-                Assert.Equal(420, layout.Height);
+            Assert.Equal(new MVector2(56, 20), box.Position);
+            Assert.Equal(new MVector2(110, 20), conductor.Position);
+            Assert.Equal(340, layout.Width);
+            Assert.Equal(420, layout.Height);
 
-                var copy = (Layout)layout.Copy();
-                copy.Pack();
-                Assert.Equal(248, copy.Width);
-                Assert.Equal(new MVector2(56, 20), box.Position);
+            var copy = (Layout)layout.Copy();
+            copy.Pack();
+            Assert.Equal(248, copy.Width);
+            Assert.Equal(new MVector2(56, 20), box.Position);
 
-                var stretched = gui.CreateHorizontalLayout(Alignment.End, true);
-                var small = Image("GUI/textbox");
-                stretched.Add(small);
-                stretched.Add(Image("char/conductor"));
-                stretched.SetCellWidth(0, 50);
-                ((Layout)stretched).Pack();
-                Assert.Equal(50, small.Width);
-                Assert.Equal(420, small.Height);
-                Assert.Equal(MVector2.Zero, small.Position);
-            }
+            var stretched = gui.CreateHorizontalLayout(Alignment.End, true);
+            var small = Image("GUI/textbox");
+            stretched.Add(small);
+            stretched.Add(Image("char/conductor"));
+            stretched.SetCellWidth(0, 50);
+            ((Layout)stretched).Pack();
+            Assert.Equal(50, small.Width);
+            Assert.Equal(420, small.Height);
+            Assert.Equal(MVector2.Zero, small.Position);
         }
 
         private class Recorder : IButtonBehavior
@@ -93,54 +91,50 @@ namespace Metis.Tests
         public void ButtonTellsItsBehaviorWhereTheCursorGoesAndClicksOnlyInsideAndItsPaddingPlacesItsContents()
         {
             var host = _host;
-            {
-                var contents = Image("GUI/textbox");
-                var behavior = new Recorder();
-                var button = (Button)MetisServices.Get<GuiManager>().CreateButton(contents, behavior, new MVector2(100, 100), 40, 20);
-                Assert.Equal(40, contents.Width);
+            var contents = Image("GUI/textbox");
+            var behavior = new Recorder();
+            var button = (Button)MetisServices.Get<GuiManager>().CreateButton(contents, behavior, new MVector2(100, 100), 40, 20);
+            Assert.Equal(40, contents.Width);
 
-                button.OnCursorMove(110, 105);
-                button.OnCursorMove(139, 119);
-                button.OnCursorMove(140, 119);
-                button.OnCursorMove(300, 300);
-                button.OnClick(300, 300);
-                button.OnClick(100, 100);
-                Assert.Equal("away enter hovering exit away click ", behavior.Calls);
+            button.OnCursorMove(110, 105);
+            button.OnCursorMove(139, 119);
+            button.OnCursorMove(140, 119);
+            button.OnCursorMove(300, 300);
+            button.OnClick(300, 300);
+            button.OnClick(100, 100);
+            Assert.Equal("away enter hovering exit away click ", behavior.Calls);
 
-                button.HorizontalBorderPadding = 5;
-                button.VerticalBorderPadding = 3;
-                Assert.Equal(new MVector2(105, 103), contents.Position);
-                Assert.Equal(30, contents.Width);
-                Assert.Equal(14, contents.Height);
-                button.SetPosition(0, 0);
-                Assert.Equal(new MVector2(5, 3), contents.Position);
-            }
+            button.HorizontalBorderPadding = 5;
+            button.VerticalBorderPadding = 3;
+            Assert.Equal(new MVector2(105, 103), contents.Position);
+            Assert.Equal(30, contents.Width);
+            Assert.Equal(14, contents.Height);
+            button.SetPosition(0, 0);
+            Assert.Equal(new MVector2(5, 3), contents.Position);
         }
 
         [Fact]
         public void ScaleMatrixRendererLetterboxesBothWaysAndRecomputesOnlyWhenTheResolutionChanged()
         {
             var host = _host;
-            {
-                host.OnGameThread(() => {
-                    var device = host.Game.GraphicsDevice;
-                    var renderer = new ScaleMatrixRenderer(400, 400, device);
-                    renderer.Update();
-                    Assert.Equal(new MVector2(100, 0), renderer.TransformVirtualToActual(new MVector2(0, 0)));
-                    Assert.Equal(new MVector2(700, 600), renderer.TransformVirtualToActual(new MVector2(400, 400)));
-                    Assert.Equal(new MVector2(400, 400), renderer.TransformActualToVirtual(new MVector2(700, 600)));
+            host.OnGameThread(() => {
+                var device = host.Game.GraphicsDevice;
+                var renderer = new ScaleMatrixRenderer(400, 400, device);
+                renderer.Update();
+                Assert.Equal(new MVector2(100, 0), renderer.TransformVirtualToActual(new MVector2(0, 0)));
+                Assert.Equal(new MVector2(700, 600), renderer.TransformVirtualToActual(new MVector2(400, 400)));
+                Assert.Equal(new MVector2(400, 400), renderer.TransformActualToVirtual(new MVector2(700, 600)));
 
-                    var screen = device.Viewport;
-                    device.Viewport = new Viewport(0, 0, 400, 800);
-                    renderer.Update();
-                    Assert.Equal(new MVector2(100, 0), renderer.TransformVirtualToActual(new MVector2(0, 0)));
-                    renderer.PhysicalResolutionChanged();
-                    renderer.Update();
-                    Assert.Equal(new MVector2(0, 200), renderer.TransformVirtualToActual(new MVector2(0, 0)));
-                    Assert.Equal(new MVector2(200, 200), renderer.TransformActualToVirtual(new MVector2(200, 400)));
-                    device.Viewport = screen;
-                });
-            }
+                var screen = device.Viewport;
+                device.Viewport = new Viewport(0, 0, 400, 800);
+                renderer.Update();
+                Assert.Equal(new MVector2(100, 0), renderer.TransformVirtualToActual(new MVector2(0, 0)));
+                renderer.PhysicalResolutionChanged();
+                renderer.Update();
+                Assert.Equal(new MVector2(0, 200), renderer.TransformVirtualToActual(new MVector2(0, 0)));
+                Assert.Equal(new MVector2(200, 200), renderer.TransformActualToVirtual(new MVector2(200, 400)));
+                device.Viewport = screen;
+            });
         }
 
         private class Fill : IDrawable
@@ -167,93 +161,85 @@ namespace Metis.Tests
         public void RenderTargetRendererDrawsAtTheVirtualSizeLetterboxedIntoTheBackBuffer()
         {
             var host = _host;
-            {
-                var pixels = host.OnGameThread(() => {
-                    var device = host.Game.GraphicsDevice;
-                    var white = new Texture2D(device, 1, 1);
-                    white.SetData(new[] { XnaColor.White });
-                    var renderer = new RenderTargetRenderer(400, 400, new SpriteBatch(device), device);
-                    renderer.Update();
-                    renderer.BeginDraw();
-                    renderer.Draw(new Fill(renderer, white));
-                    renderer.EndDraw();
-                    return BackBuffer(device);
-                });
+            var pixels = host.OnGameThread(() => {
+                var device = host.Game.GraphicsDevice;
+                var white = new Texture2D(device, 1, 1);
+                white.SetData(new[] { XnaColor.White });
+                var renderer = new RenderTargetRenderer(400, 400, new SpriteBatch(device), device);
+                renderer.Update();
+                renderer.BeginDraw();
+                renderer.Draw(new Fill(renderer, white));
+                renderer.EndDraw();
+                return BackBuffer(device);
+            });
 
-                Assert.Equal(XnaColor.Black, pixels[300 * 800 + 50]);
-                Assert.Equal(XnaColor.White, pixels[300 * 800 + 110]);
-                Assert.Equal(XnaColor.White, pixels[599 * 800 + 690]);
-                Assert.Equal(XnaColor.Black, pixels[300 * 800 + 750]);
-            }
+            Assert.Equal(XnaColor.Black, pixels[300 * 800 + 50]);
+            Assert.Equal(XnaColor.White, pixels[300 * 800 + 110]);
+            Assert.Equal(XnaColor.White, pixels[599 * 800 + 690]);
+            Assert.Equal(XnaColor.Black, pixels[300 * 800 + 750]);
         }
 
         [Fact]
         public void AnImageWithAShaderIsDrawn()
         {
             var host = _host;
-            {
-                var game = (EngineGame)host.Game;
-                var pixels = host.OnGameThread(() => {
-                    var image = Image("GUI/textbox");
-                    image.SetPosition(300, 300);
-                    image.Width = 100;
-                    image.Height = 100;
-                    image.Shader = ((IShader)new XnaShader(new SpriteEffect(game.GraphicsDevice))).ToMaybe();
-                    game.GraphicsDevice.Clear(XnaColor.Black);
-                    game.DrawManager.StartDrawing();
-                    image.Draw();
-                    game.DrawManager.StopDrawing();
-                    return BackBuffer(game.GraphicsDevice);
-                });
+            var game = (EngineGame)host.Game;
+            var pixels = host.OnGameThread(() => {
+                var image = Image("GUI/textbox");
+                image.SetPosition(300, 300);
+                image.Width = 100;
+                image.Height = 100;
+                image.Shader = ((IShader)new XnaShader(new SpriteEffect(game.GraphicsDevice))).ToMaybe();
+                game.GraphicsDevice.Clear(XnaColor.Black);
+                game.DrawManager.StartDrawing();
+                image.Draw();
+                game.DrawManager.StopDrawing();
+                return BackBuffer(game.GraphicsDevice);
+            });
 
-                Assert.Equal(TEXTBOX, pixels[350 * 800 + 350]);
-                Assert.Equal(XnaColor.Black, pixels[450 * 800 + 450]);
-            }
+            Assert.Equal(TEXTBOX, pixels[350 * 800 + 350]);
+            Assert.Equal(XnaColor.Black, pixels[450 * 800 + 450]);
         }
 
         [Fact]
         public void SetCursorPutsTheCursorImageOnTheTopLayerCentredOnTheCursor()
         {
             var host = _host;
-            {
-                var game = (EngineGame)host.Game;
-                var cursor = host.OnGameThread(() => {
-                    game.Input.SetCursor("GUI/textbox");
-                    game.Input.SetCursorPosition(100, 200);
-                    return Screen.TopLayer().OfType<XnaImageDrawable>().Single();
-                });
+            var game = (EngineGame)host.Game;
+            var cursor = host.OnGameThread(() => {
+                game.Input.SetCursor("GUI/textbox");
+                game.Input.SetCursorPosition(100, 200);
+                return Screen.TopLayer().OfType<XnaImageDrawable>().Single();
+            });
 
-                Assert.True(host.WaitFor(() => cursor.Position.Equals(new MVector2(96, 196))));
-                host.OnGameThread(() => game.Input.AdjustCursorPosition(50, -100));
-                Assert.True(host.WaitFor(() => cursor.Position.Equals(new MVector2(146, 96))));
-            }
+            Assert.True(host.WaitFor(() => cursor.Position.Equals(new MVector2(96, 196))));
+            host.OnGameThread(() => game.Input.AdjustCursorPosition(50, -100));
+            Assert.True(host.WaitFor(() => cursor.Position.Equals(new MVector2(146, 96))));
         }
 
         [Fact]
         public void AudioManagerPlaysPausesResumesLoopsAndFadesOutTheMusic()
         {
             var host = _host;
-            {
-                var audio = MetisServices.Get<IAudioManager>();
-                audio.PlayBGM("intro");
-                Assert.Equal(MediaState.Playing, MediaPlayer.State);
-                Assert.True(MediaPlayer.IsRepeating);
-                Assert.Equal(1, MediaPlayer.Volume);
+            var audio = MetisServices.Get<IAudioManager>();
+            audio.PlayBGM("intro");
+            Assert.Equal(MediaState.Playing, MediaPlayer.State);
+            Assert.True(MediaPlayer.IsRepeating);
+            Assert.Equal(1, MediaPlayer.Volume);
 
-                audio.PauseBGM();
-                Assert.Equal(MediaState.Paused, MediaPlayer.State);
-                audio.ResumeBGM();
-                Assert.Equal(MediaState.Playing, MediaPlayer.State);
-                audio.DisableBGMLooping();
-                Assert.False(MediaPlayer.IsRepeating);
-                audio.EnableBGMLooping();
-                Assert.True(MediaPlayer.IsRepeating);
-                audio.PlaySFX("door_close");
+            audio.PauseBGM();
+            Assert.Equal(MediaState.Paused, MediaPlayer.State);
+            audio.ResumeBGM();
+            Assert.Equal(MediaState.Playing, MediaPlayer.State);
+            audio.DisableBGMLooping();
+            Assert.False(MediaPlayer.IsRepeating);
+            audio.EnableBGMLooping();
+            Assert.True(MediaPlayer.IsRepeating);
+            audio.PlaySFX("door_close");
 
-                audio.FadeOutBGM(0.3f);
-                Assert.True(host.WaitFor(() => MediaPlayer.Volume == 0));
-                MediaPlayer.Stop();
-            }
+            audio.FadeOutBGM(0.3f);
+            Assert.True(host.WaitFor(() => MediaPlayer.Volume == 0));
+            MediaPlayer.Stop();
         }
 
         [Fact]
