@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
-using Metis.Gui;
-using Metis.Utilities.Misc;
 using Microsoft.Xna.Framework;
 
 namespace Metis.Tests
@@ -157,10 +155,6 @@ namespace Metis.Tests
                     Game.Exit();
                 });
                 _ended.Wait(TimeSpan.FromSeconds(30));
-            }
-            // A pooled Button listens to the input of the game that first used it: hand none of this game's to the next.
-            for (int i = 0; i < 16; i++) {
-                Pool<Button>.Get();
             }
             ThrowIfFailed();
         }

@@ -29,9 +29,9 @@ namespace Metis.Tests
             }
         }
 
-        // The options picked, 1-based: the compartment, a nap, the aisle, the next car, the man, where he is headed,
-        // his trial, "Do what you want", the door, the emergency brake.
-        private static readonly int[] PICKS = { 1, 2, 1, 2, 1, 2, 2, 2, 4, 2 };
+        // The options picked, 1-based: the compartment, a nap, the aisle, the next car, the man, "I'll see you around",
+        // talk to Edgar again, where he is headed, his trial, "Do what you want", the door, the emergency brake.
+        private static readonly int[] PICKS = { 1, 2, 1, 2, 1, 3, 1, 2, 2, 2, 4, 2 };
 
         [Fact]
         public void ThePlayerReadsAndChoosesFromTheFirstLineToTheCredits()
@@ -67,6 +67,8 @@ namespace Metis.Tests
 
             Assert.Equal("Gale: So here we are...", seen.First());
             Assert.Equal(PICKS.Length, pick);
+            Assert.Single(seen, line => line == "Gale: Um, hello?");
+            Assert.Contains("Edgar: Don't get lost.", seen);
             Assert.Contains("I've waited in indecison for long enough.", seen);
             Assert.Contains("Edgar: Ah, hell. Might as well. Ain't doing nobody a lick of good while I'm here.", seen);
             Assert.Equal("Thanks for playing!", seen.Last());

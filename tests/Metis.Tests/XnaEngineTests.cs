@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Metis.Framework;
@@ -6,10 +7,12 @@ using Metis.Graphics;
 using Metis.Gui;
 using Metis.Services;
 using Metis.System.Monads;
+using Metis.Utilities.Misc;
 using MetisXna.Graphics;
 using MetisXna.Services;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
 using MVector2 = Metis.System.Framework.Vector2;
@@ -111,6 +114,21 @@ namespace Metis.Tests
             Assert.Equal(14, contents.Height);
             button.SetPosition(0, 0);
             Assert.Equal(new MVector2(5, 3), contents.Position);
+
+            var copy = (Button)button.Copy();
+            var copyContents = (XnaImageDrawable)copy.Contents;
+            button.Destroy();
+            Assert.False(copyContents.IsDestroyed());
+            behavior.Calls = "";
+            copy.OnClick(10, 10);
+            Assert.Equal("click ", behavior.Calls);
+
+            var reused = Pool<Button>.Get();
+            Assert.Same(button, reused);
+            reused.Initialize(Image("GUI/textbox"), behavior, ((EngineGame)host.Game).Confirm);
+            Assert.False(reused.IsDestroyed());
+            reused.Destroy();
+            copy.Destroy();
         }
 
         [Fact]
@@ -157,26 +175,39 @@ namespace Metis.Tests
             }
         }
 
-        [Fact]
-        public void RenderTargetRendererDrawsAtTheVirtualSizeLetterboxedIntoTheBackBuffer()
+        private static XnaColor[] RenderFill(GameHost host, Func<GraphicsDevice, Effect> postEffect)
         {
-            var host = _host;
-            var pixels = host.OnGameThread(() => {
+            return host.OnGameThread(() => {
                 var device = host.Game.GraphicsDevice;
                 var white = new Texture2D(device, 1, 1);
                 white.SetData(new[] { XnaColor.White });
                 var renderer = new RenderTargetRenderer(400, 400, new SpriteBatch(device), device);
+                renderer.PostEffect = new XnaShader(postEffect(device)).ToMaybe();
                 renderer.Update();
                 renderer.BeginDraw();
                 renderer.Draw(new Fill(renderer, white));
                 renderer.EndDraw();
                 return BackBuffer(device);
             });
+        }
+
+        [Fact]
+        public void RenderTargetRendererDrawsAtTheVirtualSizeLetterboxedIntoTheBackBufferThroughItsPostEffect()
+        {
+            var host = _host;
+            var pixels = RenderFill(host, device => null);
 
             Assert.Equal(XnaColor.Black, pixels[300 * 800 + 50]);
             Assert.Equal(XnaColor.White, pixels[300 * 800 + 110]);
             Assert.Equal(XnaColor.White, pixels[599 * 800 + 690]);
             Assert.Equal(XnaColor.Black, pixels[300 * 800 + 750]);
+
+            var tinted = RenderFill(host, device => new BasicEffect(device) {
+                TextureEnabled = true,
+                DiffuseColor = new Microsoft.Xna.Framework.Vector3(1, 0, 0),
+                Projection = Microsoft.Xna.Framework.Matrix.CreateOrthographicOffCenter(0, 800, 600, 0, 0, 1)
+            });
+            Assert.Equal(XnaColor.Red, tinted[300 * 800 + 400]);
         }
 
         [Fact]
@@ -215,6 +246,31 @@ namespace Metis.Tests
             Assert.True(host.WaitFor(() => cursor.Position.Equals(new MVector2(96, 196))));
             host.OnGameThread(() => game.Input.AdjustCursorPosition(50, -100));
             Assert.True(host.WaitFor(() => cursor.Position.Equals(new MVector2(146, 96))));
+        }
+
+        [Fact]
+        public void InputManagerWithoutATransformerFollowsTheMouseAndTellsEachMoveOnceToListenersThatMayRemoveThemselves()
+        {
+            var host = _host;
+            var game = (EngineGame)host.Game;
+            var input = new XnaInputManager(0, GestureType.Tap, game.Time, Maybe<ICoordinateTransformer>.Empty);
+            var moves = new List<string>();
+            Action removeOnce = null;
+            removeOnce = input.RegisterCursorMoveListener((x, y) => {
+                moves.Add("once " + x + "," + y);
+                removeOnce();
+            });
+            input.RegisterCursorMoveListener((x, y) => moves.Add(x + "," + y));
+
+            host.MoveMouse(123, 45);
+            host.OnGameThread(() => {
+                input.Update();
+                input.Update();
+                input.Update();
+            });
+
+            Assert.Equal(new[] { "once 123,45", "123,45" }, moves);
+            Assert.Equal(new MVector2(123, 45), input.GetCursorPosition());
         }
 
         [Fact]

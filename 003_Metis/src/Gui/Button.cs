@@ -13,6 +13,7 @@ namespace Metis.Gui
     {
         private IInputManager _input;
         private IButtonBehavior _behavior;
+        private IInputProxy _click;
         private bool _prevHovering;
         private Action _deregisterClick, _deregisterMove;
         private bool _registered;
@@ -38,6 +39,7 @@ namespace Metis.Gui
         private void Setup(IButtonBehavior behavior, IInputProxy click)
         {
             _behavior = behavior;
+            _click = click;
             _prevHovering = false;
 
             _input = MetisServices.Get<IInputManager>();
@@ -105,6 +107,9 @@ namespace Metis.Gui
 
         protected override void ResetAndReturn()
         {
+            _deregisterClick();
+            _deregisterMove();
+            _registered = false;
             _behavior = null;
             _prevHovering = false;
             Pool<Button>.Return(this);
@@ -113,7 +118,7 @@ namespace Metis.Gui
         public override object Copy()
         {
             var copy = Pool<Button>.Get();
-            copy.Initialize(_contents, Position, Width, Height);
+            copy.Initialize((ITransformable)_contents.Copy(), _behavior, _click, Position, Width, Height);
             return copy;
         }
     }

@@ -135,6 +135,7 @@ namespace Metis.Gui
 
         protected void Initialize(ITransformable drawable)
         {
+            _destroyed = false;
             Visible = true;
             SetContents(drawable);
         }

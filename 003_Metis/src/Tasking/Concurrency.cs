@@ -8,9 +8,14 @@ namespace Metis.Tasking
 {
     public static class Concurrency
     {
-        public static void StartBackground(Action action)
+        /// <summary>
+        /// Runs the action on a background thread; the task returned is done when the action is.
+        /// </summary>
+        public static Task StartBackground(Action action)
         {
-            new Thread(() => action()) { IsBackground = true }.Start();
+            var done = new TaskCompletionSource();
+            new Thread(() => { action(); done.SetResult(); }) { IsBackground = true }.Start();
+            return done.Task;
         }
 
         /// <summary>

@@ -1,7 +1,9 @@
 namespace Metis.CompiledScripts
 {
     using global::System;
+    using global::System.Collections.Concurrent;
     using global::System.Collections.Generic;
+    using global::System.Threading.Tasks;
     using Metis;
     using Metis.Framework;
     using Metis.Graphics;
@@ -18,7 +20,7 @@ namespace Metis.CompiledScripts
         
         private Boolean nap;
         
-        private List<IImageDrawable> imgs = new List<IImageDrawable>();
+        private ConcurrentBag<IImageDrawable> imgs = new ConcurrentBag<IImageDrawable>();
         
         public vestibule_script(ScriptCommands commands) : 
             base(commands)
@@ -153,7 +155,7 @@ namespace Metis.CompiledScripts
             IImageDrawable bg_train_end = null;
             IImageDrawable bg_train_diner = null;
             IImageDrawable bg_train_sleeper = null;
-            Concurrency.StartBackground(() =>
+            Task backgroundsLoaded = Concurrency.StartBackground(() =>
             {
                 bg_train_aisle = imgFactory.CreateTransparentImage("BG/carriage_BG");
                 bg_train_aisle.SetLayer(MetisServices.Get<LayerManager>()[0]);
@@ -185,7 +187,7 @@ namespace Metis.CompiledScripts
             IImageDrawable edgar_happy = null;
             IImageDrawable irene = null;
             IImageDrawable edgar = null;
-            Concurrency.StartBackground(() =>
+            Task charactersLoaded = Concurrency.StartBackground(() =>
             {
                 irene_happy = imgFactory.CreateTransparentImage("char/irene_happy");
                 irene_happy.SetLayer(MetisServices.Get<LayerManager>()[1]);
@@ -277,6 +279,8 @@ namespace Metis.CompiledScripts
             _commands.GetLibrary<GuiLibrary>().ShowText("As soon as I open the door, the train starts moving. The sudden movement causes me to" +
                     " lurch forward. Caught unprepared, I tumble into the next car and plant my face o" +
                     "n the floor of the center aisle.");
+            Concurrency.Await(backgroundsLoaded);
+            Concurrency.Await(charactersLoaded);
             scene(bg_train_aisle);
             music("train");
             _commands.GetLibrary<GuiLibrary>().ShowText("Gale: Thanks for the warning.");
@@ -488,7 +492,7 @@ namespace Metis.CompiledScripts
                     case 0:
                         if ((edgar_happ == 5))
                         {
-                            goto Edgar;
+                            goto EdgarChat;
                         }
                         _commands.GetLibrary<GuiLibrary>().ShowText("He looks busy. I think I\'ll leave him be.");
                         goto Lounge;

@@ -121,6 +121,11 @@ namespace MetisXna.Graphics
       XnaImageDrawable clone = Pool<XnaImageDrawable>.Get();
 
       clone.Initialize(_drawManager, this._texture, this._position);
+      clone.SourceRectangle = SourceRectangle;
+      clone.DestinationRectangle = DestinationRectangle;
+      clone.Color = Color;
+      clone.Alpha = Alpha;
+      clone.Shader = Shader;
 
       return clone;
     }

@@ -100,7 +100,7 @@ namespace MetisXna.Services
 			// Then the immediate stuff
 			_graphicsDevice.SetRenderTarget(null);
 			_graphicsDevice.Clear(Color.Black);
-			_batch.Begin(SpriteSortMode.Deferred, null, null, null, null, Shader != null && Shader.HasValue ? Shader.Value : null);
+			_batch.Begin(SpriteSortMode.Deferred, null, null, null, null, PostEffect != null && PostEffect.HasValue ? PostEffect.Value : null);
 			_batch.Draw(_screen, area, Color.White);
 			_batch.End();
 		}

@@ -166,7 +166,9 @@ namespace MetisXna.Services
 					return;
 				}
 				_oldCursorPosition = _cursorPosition;
-				_cursorPosition = _transformer.Value.TransformActualToVirtual(new Vector2(_gesture.Position.X, _gesture.Position.Y));
+				_cursorPosition = new Vector2(_gesture.Position.X, _gesture.Position.Y);
+				if(_transformer.HasValue)
+					_cursorPosition = _transformer.Value.TransformActualToVirtual(_cursorPosition);
 			}
 		}
 
@@ -226,7 +228,9 @@ namespace MetisXna.Services
 		{
 			MouseState mouse = Mouse.GetState();
 			if(mouse.X != _mouse.X || mouse.Y != _mouse.Y) {
-				Vector2 position = _transformer.Value.TransformActualToVirtual(new Vector2(mouse.X, mouse.Y));
+				Vector2 position = new Vector2(mouse.X, mouse.Y);
+				if(_transformer.HasValue)
+					position = _transformer.Value.TransformActualToVirtual(position);
 				SetCursorPosition((int)position.X, (int)position.Y);
 			}
 			_mouse = mouse;
@@ -258,6 +262,7 @@ namespace MetisXna.Services
 				if(_cursor.HasValue)
 					_cursor.Value.Update(_cursorPosition);
 				NotifyPositionEvents(_cursorMoveEvents, _cursorPosition.X, _cursorPosition.Y);
+				_oldCursorPosition = _cursorPosition;
 			}
 		}
 
@@ -265,7 +270,7 @@ namespace MetisXna.Services
 		{
 			var list = actions as List<Action<int, int>> ?? new List<Action<int, int>>(actions);
 			lock(list) {
-				list.ForEach(a => a(x, y));
+				new List<Action<int, int>>(list).ForEach(a => a(x, y));
 			}
 		}
 

@@ -69,24 +69,28 @@ namespace Metis.Utilities.Collections
         {
             lock(_underlyingDictionary) {
                 _iterating = true;
-                foreach(var kvp in _underlyingDictionary) {
-                    action(kvp);
-                }
-                lock(_deletionQueue) {
-                    foreach(var item in _deletionQueue) {
-                        var success = _underlyingDictionary.Remove(item.Item1);
-                        if(success) Count--;
+                try {
+                    foreach(var kvp in _underlyingDictionary) {
+                        action(kvp);
                     }
                 }
-                lock(_additionQueue) {
-                    foreach(var item in _additionQueue) {
-                        _underlyingDictionary.Add(item.Item1, item.Item2);
-                        Count++;
+                finally {
+                    lock(_deletionQueue) {
+                        foreach(var item in _deletionQueue) {
+                            var success = _underlyingDictionary.Remove(item.Item1);
+                            if(success) Count--;
+                        }
                     }
+                    lock(_additionQueue) {
+                        foreach(var item in _additionQueue) {
+                            _underlyingDictionary.Add(item.Item1, item.Item2);
+                            Count++;
+                        }
+                    }
+                    _deletionQueue.Clear();
+                    _additionQueue.Clear();
+                    _iterating = false;
                 }
-                _deletionQueue.Clear();
-                _additionQueue.Clear();
-                _iterating = false;
             }
         }
 

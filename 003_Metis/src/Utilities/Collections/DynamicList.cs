@@ -106,24 +106,28 @@ namespace Metis.Utilities.Collections
         {
             lock(_underlyingList) {
                 _iterating = true;
-                foreach(var item in _underlyingList) {
-                    action(item);
+                try {
+                    foreach(var item in _underlyingList) {
+                        action(item);
+                    }
+                }
+                finally {
+                    lock(_deletionQueue) {
+                        foreach(var item in _deletionQueue) {
+                            Count += _underlyingList.Remove(item) ? -1 : 0;
+                        }
+                    }
+                    lock(_additionQueue) {
+                        foreach(var item in _additionQueue) {
+                            _underlyingList.Add(item);
+                            Count++;
+                        }
+                    }
+                    _deletionQueue.Clear();
+                    _additionQueue.Clear();
+                    _iterating = false;
                 }
             }
-            lock(_deletionQueue) {
-                foreach(var item in _deletionQueue) {
-                    Count += _underlyingList.Remove(item) ? -1 : 0;
-                }
-            }
-            lock(_additionQueue) {
-                foreach(var item in _additionQueue) {
-                    _underlyingList.Add(item);
-                    Count++;
-                }
-            }
-            _deletionQueue.Clear();
-            _additionQueue.Clear();
-            _iterating = false;
         }
 
         public IEnumerator<T> GetEnumerator()
