@@ -192,7 +192,7 @@ namespace MetisXna.Services
 			else {
 				foreach(GestureType gesture in _gestureEvents.Keys) {
 					if(_gesture.GestureType == gesture) {
-						_gestureEvents[gesture].ForEach( a => a(new GestureArgs(_gesture)) );
+						new List<Action<GestureArgs>>(_gestureEvents[gesture]).ForEach( a => a(new GestureArgs(_gesture)) );
 						_timeOfLastInputEvent = time;
 						return;
 					}
