@@ -166,9 +166,7 @@ namespace MetisXna.Services
 					return;
 				}
 				_oldCursorPosition = _cursorPosition;
-				_cursorPosition = new Vector2(_gesture.Position.X, _gesture.Position.Y);
-				if(_transformer.HasValue)
-					_cursorPosition = _transformer.Value.TransformActualToVirtual(_cursorPosition);
+				_cursorPosition = ToVirtual(new Vector2(_gesture.Position.X, _gesture.Position.Y));
 			}
 		}
 
@@ -228,9 +226,7 @@ namespace MetisXna.Services
 		{
 			MouseState mouse = Mouse.GetState();
 			if(mouse.X != _mouse.X || mouse.Y != _mouse.Y) {
-				Vector2 position = new Vector2(mouse.X, mouse.Y);
-				if(_transformer.HasValue)
-					position = _transformer.Value.TransformActualToVirtual(position);
+				Vector2 position = ToVirtual(new Vector2(mouse.X, mouse.Y));
 				SetCursorPosition((int)position.X, (int)position.Y);
 			}
 			_mouse = mouse;
@@ -242,6 +238,11 @@ namespace MetisXna.Services
 					_timeOfLastInputEvent = time;
 				}
 			});
+		}
+
+		private Vector2 ToVirtual(Vector2 actual)
+		{
+			return _transformer.HasValue ? _transformer.Value.TransformActualToVirtual(actual) : actual;
 		}
 
 		private static bool IsButtonDown(MouseState mouse, MouseButtons button)
