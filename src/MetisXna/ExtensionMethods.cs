@@ -30,7 +30,7 @@ namespace MetisXna
 			return new metis.Vector2 (vector.X, vector.Y);
 		}
 
-		public static metis.Color ToXna(this xna.Color color)
+		public static metis.Color ToMetis(this xna.Color color)
 		{
 			return new metis.Color(color.R, color.G, color.B, color.A);
 		}
