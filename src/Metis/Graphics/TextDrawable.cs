@@ -62,7 +62,7 @@ namespace Metis.Graphics
                 return;
             }
 
-            if (TextSpeed == -1) {
+            if (TextSpeed == NoDelay) {
                 VisibleChars = 999999999;
             }
 
@@ -77,7 +77,7 @@ namespace Metis.Graphics
 
         public void ShowAllText()
         {
-            TextSpeed = -1;
+            TextSpeed = NoDelay;
         }
 
         public void Update()
