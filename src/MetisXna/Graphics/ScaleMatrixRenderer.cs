@@ -89,10 +89,10 @@ namespace MetisXna.Graphics
       Origin = virtualResolution * 0.5f;
       Zoom = 1;
 
-      float virtualAspectRation = virtualResolution.X / virtualResolution.Y;
+      float virtualAspectRatio = virtualResolution.X / virtualResolution.Y;
 
       // Calc initial zoom
-      if (virtualAspectRation > GraphicsDevice.Viewport.AspectRatio)
+      if (virtualAspectRatio > GraphicsDevice.Viewport.AspectRatio)
       {
         DefaultZoom = GraphicsDevice.Viewport.Width / virtualResolution.X;
         ExtraOffset = new Vector2(0, 0.5f * (GraphicsDevice.Viewport.Height - DefaultZoom * virtualResolution.Y));
@@ -169,10 +169,10 @@ namespace MetisXna.Graphics
       Origin = virtualResolution * 0.5f;
       Zoom = 1;
 
-      float virtualAspectRation = virtualResolution.X / virtualResolution.Y;
+      float virtualAspectRatio = virtualResolution.X / virtualResolution.Y;
 
       // Calc initial zoom
-      if (virtualAspectRation > GraphicsDevice.Viewport.AspectRatio)
+      if (virtualAspectRatio > GraphicsDevice.Viewport.AspectRatio)
       {
         DefaultZoom = GraphicsDevice.Viewport.Width / virtualResolution.X;
         ExtraOffset = new Vector2(0, 0.5f * (GraphicsDevice.Viewport.Height - DefaultZoom * virtualResolution.Y));
