@@ -22,9 +22,9 @@ namespace Ouya_Test
     		base.OnCreate(bundle);
     		
     		Microsoft.Xna.Framework.Game.Activity = this;
-            var g = new GuiTest.Game1();
-            SetContentView(g.Window);
-            g.Run();
+            var game = new GuiTest.Game1();
+            SetContentView(game.Window);
+            game.Run();
 	    }
     }
 }
