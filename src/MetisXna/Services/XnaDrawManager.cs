@@ -137,11 +137,7 @@ namespace MetisXna.Services
 
       internal StatefulSpriteBatch Begin()
       {
-        Effect xnaShader = null;
-        if (Shader != null)
-          xnaShader = Shader;
-
-        Batch.Begin(SpriteSortMode.Deferred, null, null, null, null, xnaShader);
+        Batch.Begin(SpriteSortMode.Deferred, null, null, null, null, Shader);
 
         State = BatchState.Started;
         return this;
