@@ -32,7 +32,7 @@ namespace Metis.CompiledScripts
             ImageLibrary imageLibrary = _commands.GetLibrary<ImageLibrary>();
             foreach (IImageDrawable img in imgs)
             {
-                imageLibrary.FadeToAsync(img, 0, 1);
+                imageLibrary.FadeToAsync(img, 0, FADE_TIME);
             }
             fade_in(newBg);
         }
@@ -69,7 +69,7 @@ namespace Metis.CompiledScripts
         
         private void fade_in(IImageDrawable img)
         {
-            fade_in(img, ImagePosition.Center, 1);
+            fade_in(img, ImagePosition.Center, FADE_TIME);
         }
         
         private void fade_in(IImageDrawable img, Single fadeTime)
@@ -104,7 +104,7 @@ namespace Metis.CompiledScripts
         
         private void fade_in(IImageDrawable img, ImagePosition position)
         {
-            fade_in(img, position, 1);
+            fade_in(img, position, FADE_TIME);
         }
         
         private void wait(Double seconds)
@@ -133,7 +133,7 @@ namespace Metis.CompiledScripts
         
         private void fade_out(IImageDrawable img)
         {
-            fade_out(img, 1);
+            fade_out(img, FADE_TIME);
         }
         
         private void fade_out(IImageDrawable img, Single fadeTime)
