@@ -240,7 +240,7 @@ namespace Metis.CompiledScripts
             Boolean edgar_aware = false;
             Boolean met_edgar = false;
             Boolean met_edgar_calm = false;
-            Boolean iIrene_initSub_subprime = false;
+            Boolean sat_with_irene = false;
             Boolean wrong = false;
             Boolean gave_into_temptation = false;
             Int32 irene_sub = 0;
@@ -734,10 +734,10 @@ namespace Metis.CompiledScripts
             {
                 _commands.GetLibrary<GuiLibrary>().ShowText("She removes her bag from the window seat and pulls her legs up to allow me to p" +
                         "ass by. I take the empty window seat.");
-                if ((iIrene_initSub_subprime == false))
+                if ((sat_with_irene == false))
                 {
                     irene_sub++;
-                    iIrene_initSub_subprime = true;
+                    sat_with_irene = true;
                 }
                 _commands.GetLibrary<GuiLibrary>().ShowText("Irene: So, where are you headed?");
                 _commands.GetLibrary<GuiLibrary>().ShowText("Gale: I\'m going to visit someone. I moved across the country, so we don\'t get to" +
